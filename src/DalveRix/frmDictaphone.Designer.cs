@@ -1,0 +1,303 @@
+using System;
+using System.Drawing;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Threading;
+using WMPLib;
+using Sample;
+using System.IO;
+using TouchUI;
+using DalveRix.TouchUI;
+
+namespace DalveRix {
+    public partial class frmDictaphone : Form {
+        private IContainer components = null;
+
+        protected override void Dispose(Boolean disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent() {
+            this.mainMenu1 = new System.Windows.Forms.MainMenu();
+            this.menuItemAbout = new System.Windows.Forms.MenuItem();
+            this.menuItemOption = new System.Windows.Forms.MenuItem();
+            this.menuItemAudioFiles = new System.Windows.Forms.MenuItem();
+            this.menuItemDelete = new System.Windows.Forms.MenuItem();
+            this.menuItemRename = new System.Windows.Forms.MenuItem();
+            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuItemCodecMP3 = new System.Windows.Forms.MenuItem();
+            this.menuItemCodecWav = new System.Windows.Forms.MenuItem();
+            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuItemExit = new System.Windows.Forms.MenuItem();
+            this.menuItemTools = new System.Windows.Forms.MenuItem();
+            this.menuItemFTPUpload = new System.Windows.Forms.MenuItem();
+            this.menuItemSendMail = new System.Windows.Forms.MenuItem();
+            this.panelRec = new System.Windows.Forms.Panel();
+            this.panelVolume = new System.Windows.Forms.Panel();
+            this.btnVolMinus = new SolbeVio.Tiers.PictureButton();
+            this.label6 = new System.Windows.Forms.Label();
+            this.btnVolPlus = new SolbeVio.Tiers.PictureButton();
+            this.pictureBoxVolume = new System.Windows.Forms.Label();
+            this.label5 = new System.Windows.Forms.Label();
+            this.btnStop = new SolbeVio.Tiers.PictureButton();
+            this.label4 = new System.Windows.Forms.Label();
+            this.btnPlay = new SolbeVio.Tiers.PictureButton();
+            this.label3 = new System.Windows.Forms.Label();
+            this.btnRec = new SolbeVio.Tiers.PictureButton();
+            this.label2 = new System.Windows.Forms.Label();
+            this.panelAudio = new System.Windows.Forms.Panel();
+            this.labelAudioName = new System.Windows.Forms.Label();
+            this.labelAudioLength = new System.Windows.Forms.Label();
+            this.progressBarPlayer = new System.Windows.Forms.ProgressBar();
+            this.label1 = new System.Windows.Forms.Label();
+            this.btnDelete = new SolbeVio.Tiers.PictureButton();
+            this.panelRec.SuspendLayout();
+            this.panelVolume.SuspendLayout();
+            this.panelAudio.SuspendLayout();
+            this.SuspendLayout();
+            this.mainMenu1.MenuItems.Add(this.menuItemAbout);
+            this.mainMenu1.MenuItems.Add(this.menuItemOption);
+            this.menuItemAbout.Text = "About";
+            this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
+            this.menuItemOption.MenuItems.Add(this.menuItemAudioFiles);
+            this.menuItemOption.MenuItems.Add(this.menuItemDelete);
+            this.menuItemOption.MenuItems.Add(this.menuItemRename);
+            this.menuItemOption.MenuItems.Add(this.menuItem2);
+            this.menuItemOption.MenuItems.Add(this.menuItemCodecMP3);
+            this.menuItemOption.MenuItems.Add(this.menuItemCodecWav);
+            this.menuItemOption.MenuItems.Add(this.menuItem3);
+            this.menuItemOption.MenuItems.Add(this.menuItemExit);
+            this.menuItemOption.Text = "Option";
+            this.menuItemAudioFiles.Text = "Storage Path";
+            this.menuItemAudioFiles.Click += new System.EventHandler(this.menuItemAudioFiles_Click);
+            this.menuItemDelete.Text = "Delete";
+            this.menuItemDelete.Click += new System.EventHandler(this.menuItemDelete_Click);
+            this.menuItemRename.Text = "Rename";
+            this.menuItemRename.Click += new System.EventHandler(this.menuItemRename_Click);
+            this.menuItem2.Text = "-";
+            this.menuItemCodecMP3.Text = "MP3";
+            this.menuItemCodecMP3.Click += new System.EventHandler(this.menuItemCodecMP3_Click);
+            this.menuItemCodecWav.Text = "Wav";
+            this.menuItemCodecWav.Click += new System.EventHandler(this.menuItemCodecWav_Click);
+            this.menuItem3.Text = "-";
+            this.menuItemExit.Text = "Exit";
+            this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
+            this.menuItemTools.MenuItems.Add(this.menuItemFTPUpload);
+            this.menuItemTools.MenuItems.Add(this.menuItemSendMail);
+            this.menuItemTools.Text = "Tools";
+            this.menuItemFTPUpload.Text = "Upload to FTP";
+            this.menuItemSendMail.Text = "Send by Mail";
+            this.panelRec.Controls.Add(this.panelVolume);
+            this.panelRec.Controls.Add(this.label5);
+            this.panelRec.Controls.Add(this.btnStop);
+            this.panelRec.Controls.Add(this.label4);
+            this.panelRec.Controls.Add(this.btnPlay);
+            this.panelRec.Controls.Add(this.label3);
+            this.panelRec.Controls.Add(this.btnRec);
+            this.panelRec.Controls.Add(this.label2);
+            this.panelRec.Controls.Add(this.panelAudio);
+            this.panelRec.Controls.Add(this.label1);
+            this.panelRec.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelRec.Location = new System.Drawing.Point(0, 183);
+            this.panelRec.Name = "panelRec";
+            this.panelRec.Size = new System.Drawing.Size(240, 85);
+            this.panelVolume.Controls.Add(this.btnVolMinus);
+            this.panelVolume.Controls.Add(this.label6);
+            this.panelVolume.Controls.Add(this.btnVolPlus);
+            this.panelVolume.Controls.Add(this.pictureBoxVolume);
+            this.panelVolume.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.panelVolume.Location = new System.Drawing.Point(169, 30);
+            this.panelVolume.Name = "panelVolume";
+            this.panelVolume.Size = new System.Drawing.Size(71, 48);
+            this.btnVolMinus.BackgroundImage = null;
+            this.btnVolMinus.Dock = System.Windows.Forms.DockStyle.Right;
+            this.btnVolMinus.Location = new System.Drawing.Point(2, 16);
+            this.btnVolMinus.Name = "btnVolMinus";
+            this.btnVolMinus.Size = new System.Drawing.Size(32, 32);
+            this.btnVolMinus.TabIndex = 3;
+            this.btnVolMinus.Click += new System.EventHandler(this.btnVolMinus_Click);
+            this.label6.Dock = System.Windows.Forms.DockStyle.Right;
+            this.label6.Location = new System.Drawing.Point(34, 16);
+            this.label6.Name = "label6";
+            this.label6.Size = new System.Drawing.Size(5, 32);
+            this.btnVolPlus.BackgroundImage = null;
+            this.btnVolPlus.Dock = System.Windows.Forms.DockStyle.Right;
+            this.btnVolPlus.Location = new System.Drawing.Point(39, 16);
+            this.btnVolPlus.Name = "btnVolPlus";
+            this.btnVolPlus.Size = new System.Drawing.Size(32, 32);
+            this.btnVolPlus.TabIndex = 1;
+            this.btnVolPlus.Click += new System.EventHandler(this.btnVolPlus_Click);
+            this.pictureBoxVolume.Dock = System.Windows.Forms.DockStyle.Top;
+            this.pictureBoxVolume.Location = new System.Drawing.Point(0, 0);
+            this.pictureBoxVolume.Name = "pictureBoxVolume";
+            this.pictureBoxVolume.Size = new System.Drawing.Size(71, 16);
+            this.pictureBoxVolume.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.label5.Dock = System.Windows.Forms.DockStyle.Left;
+            this.label5.Location = new System.Drawing.Point(164, 30);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(5, 48);
+            this.btnStop.BackColor = Color.FromArgb(255, 255, 255);
+            this.btnStop.BackgroundImage = null;
+            this.btnStop.Dock = System.Windows.Forms.DockStyle.Left;
+            this.btnStop.DrawBorder = false;
+            this.btnStop.Location = new System.Drawing.Point(116, 30);
+            this.btnStop.Name = "btnStop";
+            this.btnStop.Size = new System.Drawing.Size(48, 48);
+            this.btnStop.TabIndex = 9;
+            this.btnStop.Click += new System.EventHandler(this.Btn_Click);
+            this.label4.Dock = System.Windows.Forms.DockStyle.Left;
+            this.label4.Location = new System.Drawing.Point(111, 30);
+            this.label4.Name = "label4";
+            this.label4.Size = new System.Drawing.Size(5, 48);
+            this.btnPlay.BackColor = Color.FromArgb(255, 255, 255);
+            this.btnPlay.BackgroundImage = null;
+            this.btnPlay.Dock = System.Windows.Forms.DockStyle.Left;
+            this.btnPlay.DrawBorder = false;
+            this.btnPlay.Location = new System.Drawing.Point(63, 30);
+            this.btnPlay.Name = "btnPlay";
+            this.btnPlay.Size = new System.Drawing.Size(48, 48);
+            this.btnPlay.TabIndex = 6;
+            this.btnPlay.Click += new System.EventHandler(this.Btn_Click);
+            this.label3.Dock = System.Windows.Forms.DockStyle.Left;
+            this.label3.Location = new System.Drawing.Point(58, 30);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(5, 48);
+            this.btnRec.BackColor = Color.FromArgb(255, 255, 255);
+            this.btnRec.BackgroundImage = null;
+            this.btnRec.Dock = System.Windows.Forms.DockStyle.Left;
+            this.btnRec.DrawBorder = false;
+            this.btnRec.Location = new System.Drawing.Point(10, 30);
+            this.btnRec.Name = "btnRec";
+            this.btnRec.Size = new System.Drawing.Size(48, 48);
+            this.btnRec.TabIndex = 3;
+            this.btnRec.Click += new System.EventHandler(this.Btn_Click);
+            this.label2.Dock = System.Windows.Forms.DockStyle.Left;
+            this.label2.Location = new System.Drawing.Point(0, 30);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(10, 48);
+            this.panelAudio.Controls.Add(this.labelAudioName);
+            this.panelAudio.Controls.Add(this.labelAudioLength);
+            this.panelAudio.Controls.Add(this.progressBarPlayer);
+            this.panelAudio.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panelAudio.Location = new System.Drawing.Point(0, 0);
+            this.panelAudio.Name = "panelAudio";
+            this.panelAudio.Size = new System.Drawing.Size(240, 30);
+            this.labelAudioName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.labelAudioName.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Regular);
+            this.labelAudioName.ForeColor = System.Drawing.SystemColors.GrayText;
+            this.labelAudioName.Location = new System.Drawing.Point(0, 8);
+            this.labelAudioName.Name = "labelAudioName";
+            this.labelAudioName.Size = new System.Drawing.Size(147, 22);
+            this.labelAudioName.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelAudioLength.Dock = System.Windows.Forms.DockStyle.Right;
+            this.labelAudioLength.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.labelAudioLength.ForeColor = System.Drawing.SystemColors.GrayText;
+            this.labelAudioLength.Location = new System.Drawing.Point(147, 8);
+            this.labelAudioLength.Name = "labelAudioLength";
+            this.labelAudioLength.Size = new System.Drawing.Size(93, 22);
+            this.labelAudioLength.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.progressBarPlayer.Dock = System.Windows.Forms.DockStyle.Top;
+            this.progressBarPlayer.Location = new System.Drawing.Point(0, 0);
+            this.progressBarPlayer.Name = "progressBarPlayer";
+            this.progressBarPlayer.Size = new System.Drawing.Size(240, 8);
+            this.label1.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.label1.Location = new System.Drawing.Point(0, 78);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(240, 7);
+            this.btnDelete.BackgroundImage = null;
+            this.btnDelete.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.btnDelete.Location = new System.Drawing.Point(0, 0);
+            this.btnDelete.Name = "btnDelete";
+            this.btnDelete.Size = new System.Drawing.Size(240, 32);
+            this.btnDelete.TabIndex = 1;
+            this.btnDelete.Text = "pictureButton1";
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+            this.AutoScroll = true;
+            this.ClientSize = new System.Drawing.Size(240, 268);
+            this.Controls.Add(this.panelRec);
+            this.Menu = this.mainMenu1;
+            this.MinimizeBox = false;
+            this.Name = "frmDictaphone";
+            this.Text = "Dictaphone";
+            this.Deactivate += new System.EventHandler(this.MainForm_Deactivate);
+            this.Load += new System.EventHandler(this.frmDictaphone_Load);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseUp);
+            this.Activated += new System.EventHandler(this.MainForm_Activated);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseDown);
+            this.Closing += new CancelEventHandler(this.frmDictaphone_Closing);
+            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyUp);
+            this.Resize += new System.EventHandler(this.MainForm_Resize);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.MainForm_MouseMove);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
+            this.panelRec.ResumeLayout(false);
+            this.panelVolume.ResumeLayout(false);
+            this.panelAudio.ResumeLayout(false);
+            this.ResumeLayout(false);
+
+        }
+
+        #region declaration
+        List<Dialog> dialogStack;
+        System.Windows.Forms.Timer timer;
+        System.Windows.Forms.Timer timer_ui;
+        bool loaded;
+        int animationLeft;
+        int animationOffset;
+
+        Int32 currentAudioCount = 0;                                     // last index for recording audio
+        
+        private MainMenu mainMenu1;
+        private Panel panelRec;
+        private Label label1;
+        private Panel panelAudio;
+        private Label labelAudioName;
+        private Label labelAudioLength;
+        private Label label2;
+        private SolbeVio.Tiers.PictureButton btnRec;
+        private SolbeVio.Tiers.PictureButton btnStop;
+        private SolbeVio.Tiers.PictureButton btnPlay;
+        private Label label4;
+        private Label label3;
+
+        FileStream m_MP3Record = null;                      // for mp3 encoder file writing
+        Thread threadMP3Enc = null;                         // for mp3 encoder thread synchronizing
+        
+        private MenuItem menuItemAbout;
+        private MenuItem menuItemOption;
+        private MenuItem menuItemAudioFiles;
+
+        private MenuItem menuItemTools;
+        private MenuItem menuItemFTPUpload;
+        private MenuItem menuItemSendMail;
+
+        private MenuItem menuItemExit;
+        private MenuItem menuItemDelete;
+        private ProgressBar progressBarPlayer;
+        private MenuItem menuItemCodecMP3;
+        private MenuItem menuItemCodecWav;
+        private MenuItem menuItem2;
+
+        private MenuItem menuItem3;
+
+        private Panel panelVolume;
+        private Label label5;
+        private SolbeVio.Tiers.PictureButton btnVolMinus;
+        private Label label6;
+        private SolbeVio.Tiers.PictureButton btnVolPlus;
+        private Label pictureBoxVolume;
+        private SolbeVio.Tiers.PictureButton btnDelete;
+
+        private Boolean bPlaying;
+        private Boolean bExited;
+
+        private String FileGSM;
+        private String FileWav;
+        private String FileMP3;
+        private MenuItem menuItemRename;
+        #endregion
+    }
+}
