@@ -25,6 +25,7 @@ namespace DalveRix {
             this.menuItemAbout = new System.Windows.Forms.MenuItem();
             this.menuItemOption = new System.Windows.Forms.MenuItem();
             this.menuItemAudioFiles = new System.Windows.Forms.MenuItem();
+            this.menuItemAudioCodec = new System.Windows.Forms.MenuItem();
             this.menuItemDelete = new System.Windows.Forms.MenuItem();
             this.menuItemRename = new System.Windows.Forms.MenuItem();
             this.menuItem2 = new System.Windows.Forms.MenuItem();
@@ -63,6 +64,7 @@ namespace DalveRix {
             this.menuItemAbout.Text = "About";
             this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
             this.menuItemOption.MenuItems.Add(this.menuItemAudioFiles);
+            this.menuItemOption.MenuItems.Add(this.menuItemAudioCodec);
             this.menuItemOption.MenuItems.Add(this.menuItemDelete);
             this.menuItemOption.MenuItems.Add(this.menuItemRename);
             this.menuItemOption.MenuItems.Add(this.menuItem2);
@@ -73,6 +75,8 @@ namespace DalveRix {
             this.menuItemOption.Text = "Option";
             this.menuItemAudioFiles.Text = "Storage Path";
             this.menuItemAudioFiles.Click += new System.EventHandler(this.menuItemAudioFiles_Click);
+            this.menuItemAudioCodec.Text = "Audio Codec";
+            this.menuItemAudioCodec.Click += new System.EventHandler(this.menuItemAudioCodec_Click);
             this.menuItemDelete.Text = "Delete";
             this.menuItemDelete.Click += new System.EventHandler(this.menuItemDelete_Click);
             this.menuItemRename.Text = "Rename";
@@ -269,6 +273,7 @@ namespace DalveRix {
         private MenuItem menuItemAbout;
         private MenuItem menuItemOption;
         private MenuItem menuItemAudioFiles;
+        private MenuItem menuItemAudioCodec;
 
         private MenuItem menuItemTools;
         private MenuItem menuItemFTPUpload;

@@ -11,6 +11,7 @@ using Microsoft.WindowsMobile.Status;
 using TouchUI;
 using DalveRix.TouchUI;
 using DalveRix.WaveAudio;
+using DalveRix.MP3Enc;
 using WMPLib;
 using Sample;
 using SolbeVio.Tiers;
@@ -101,11 +102,124 @@ namespace DalveRix {
             SaveRegistrySettings();
         }
 
+        private void frmDictaphone_Load(object sender, EventArgs e) {
+            // The pages are sized from the screen, so the window fills it, as on the device.
+            this.Bounds = Screen.PrimaryScreen.WorkingArea;
+            using (Graphics g = this.CreateGraphics()) {
+                Common.Instance.Init(g.DpiX, Screen.PrimaryScreen.Bounds);
+            }
+            Common.Instance.ClientRectangle = Screen.PrimaryScreen.WorkingArea;
+            m_recorder = DictCapture.dict_capture_init();
+
+            AudioDialog audioDialog = new AudioDialog(Common.Instance.ScreenFactor, new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height - panelRec.Height));
+            audioDialog.Selected += new EventHandler(dialogSelected);
+            dialogStack = new List<Dialog>();
+            dialogStack.Add(audioDialog);
+
+            timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += new EventHandler(timer_Tick);
+            loaded = true;
+            // navigate fills the list from the storage folder.
+            navigate();
+            timer.Enabled = true;
+        }
+
+        /// <summary>
+        /// Rec, Play and Stop, told apart by their Tag.
+        /// </summary>
+        private void Btn_Click(object sender, EventArgs e) {
+            switch (((PictureButton)sender).Tag.ToString()) {
+                case "recording":
+                    if (!bRecording) {
+                        StartRecording();
+                    } else if (!bPaused) {
+                        DictCapture.dict_record_pause(m_recorder);
+                        dtPauseRecording = DateTime.Now;
+                        bPaused = true;
+                    } else {
+                        DictCapture.dict_record_resume(m_recorder);
+                        bPaused = false;
+                    }
+                    break;
+                case "playing":
+                    if (!bRecording && !bPlaying) {
+                        PlayFile();
+                    }
+                    break;
+                case "stop":
+                    if (bRecording) {
+                        DictCapture.dict_record_stop(m_recorder);
+                        bRecording = false;
+                        bPaused = false;
+                        iRecordingSec = 0;
+                        iPausedSec = 0;
+                        new Thread(Thread_TouchUI) { IsBackground = true }.Start();
+                    } else if (bPlaying) {
+                        player.controls.stop();
+                        bPlaying = false;
+                    }
+                    break;
+            }
+        }
+
+        private void StartRecording() {
+            // The codec's rows on the codec page give the kind and the format; "MP3" and "WAV" are
+            // the menu's codecs.
+            Boolean wav = currentAudioCodec.ToUpper().StartsWith("WAV");
+            currentAudioCount++;
+            FileMP3 = Path.Combine(currentAudioFilsPath, String.Format("Record{0:000}.{1}", currentAudioCount, wav ? "wav" : "mp3"));
+            if (wav) {
+                DictCapture.dict_record_start_pcm(m_recorder, new StringBuilder(FileMP3),
+                    currentAudioCodec == AudioCodec.WAV_MEDIUM.ToString() ? DictCapture.SamplesPerSecType.SAMPLES_11025 : DictCapture.SamplesPerSecType.SAMPLES_22050,
+                    DictCapture.ChannelType.CHANNEL_SINGLE,
+                    currentAudioCodec == AudioCodec.WAV_LOW.ToString() ? DictCapture.BitsPerSampleType.BITS_8 : DictCapture.BitsPerSampleType.BITS_16);
+            } else {
+                DictCapture.dict_record_start_mp3(m_recorder, new StringBuilder(FileMP3));
+            }
+            dtStartRecording = DateTime.Now;
+            bRecording = true;
+            labelAudioName.Text = Path.GetFileName(FileMP3);
+            new Thread(Thread_RecordingTimer) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Plays the detail page's file, or the list's selected row.
+        /// </summary>
+        private void PlayFile() {
+            currentPlayFilePath = String.Empty;
+            if (dialogStack.Last() is DetailDialog) {
+                currentPlayFilePath = ((DetailDialog)dialogStack.Last()).audioFile.FullName;
+            } else if (dialogStack.Last() is AudioDialog && ((AudioDialog)dialogStack.Last()).SelectedLine > -1) {
+                currentPlayFilePath = ((AudioDialog)dialogStack.Last()).GetSelectedItem().Tag.ToString();
+            }
+            if (String.IsNullOrEmpty(currentPlayFilePath)) {
+                return;
+            }
+            if (currentPlayFilePath.ToLower().EndsWith(".wav")) {
+                progressBarPlayer.Maximum = new WaveHeaderReader(currentPlayFilePath).LengthInSeconds;
+            } else {
+                MP3HeaderReader mp3hdr = new MP3HeaderReader();
+                mp3hdr.ReadMP3Information(currentPlayFilePath);
+                progressBarPlayer.Maximum = mp3hdr.intLength;
+            }
+            progressBarPlayer.Value = 0;
+            progressBarPlayer.Visible = true;
+            player.URL = currentPlayFilePath;
+            player.controls.play();
+            labelAudioName.Text = Path.GetFileName(currentPlayFilePath);
+            bPlaying = true;
+            new Thread(Thread_PlayFile) { IsBackground = true }.Start();
+        }
+
         private void LoadRegistrySettings() {
             // CreateSubKey opens the key or creates it if it is missing, so the reads below always
             // have a key.
             RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"Software\DalveRix");
             currentAudioFilsPath = reg.GetValue("AudioFileSavePath", "\\").ToString();
+            // The full path of the device's root "\\" is this machine's root, whose files then list
+            // as plain paths.
+            currentAudioFilsPath = Path.GetFullPath(currentAudioFilsPath);
             // This unboxing cast needs a DWORD value, which is the kind SaveRegistrySettings
             // writes.
             currentAudioCount = (Int32)reg.GetValue("AudioCount", 0);
@@ -409,8 +523,10 @@ namespace DalveRix {
         private void menuItemExit_Click(object sender, EventArgs e) {
             bExited = true;
             // The COM player is released here and set to null, so nothing may touch player after
-            // Exit.
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(player);
+            // Exit. Only a COM object can be released.
+            if (System.Runtime.InteropServices.Marshal.IsComObject(player)) {
+                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(player);
+            }
             player = null;
             GC.Collect();
             this.Close();

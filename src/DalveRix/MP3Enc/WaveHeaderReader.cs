@@ -34,9 +34,9 @@ namespace DalveRix.MP3Enc {
         }
         public int LengthInSeconds {
             get {
-                // Integer math, truncated: 882000 bytes of 16-bit 44100 Hz gives 882000 / 16 * 8 /
+                // Integer math, truncated: 882000 bytes of 16-bit 44100 Hz gives 882000 * 8 / 16 /
                 // 44100 = 10.
-                return this.DataLength / (this.BitsPerSample) * 8 / this.samplerate;
+                return this.DataLength * 8 / (this.BitsPerSample) / this.samplerate;
             }
         }
         public SolbeVio.Tiers.ACMStream.WaveFormat2 Format {

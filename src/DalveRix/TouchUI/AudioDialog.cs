@@ -26,6 +26,8 @@ namespace DalveRix.TouchUI
         {
             BackColor = SystemColors.Window;
             Text = "List";
+            // No row is selected until a tap or a key picks one, as in the list.
+            SelectedLine = -1;
 
             ScreenFactor = screenFactor;
             Rectangle = r;

@@ -51,3 +51,10 @@ namespace DalveRix {
         GSM 
     }
 }
+
+namespace SolbeVio.Tiers {
+    /// <summary>
+    /// Trial until a registration code passes the check.
+    /// </summary>
+    public enum RunTypes { Trial, Full }
+}
