@@ -23,7 +23,7 @@ namespace DalveRix.Tests
     public sealed class App : IDisposable
     {
         private static Control ui;
-        public static readonly string Root = Path.Combine(Path.GetTempPath(), "dalverix-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "dalverix-tests");
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
         public readonly frmDictaphone Form;
@@ -31,6 +31,8 @@ namespace DalveRix.Tests
 
         static App()
         {
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
             // The settings live apart from this machine's own registry.
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
             ManualResetEvent ready = new ManualResetEvent(false);
@@ -153,11 +155,13 @@ namespace DalveRix.Tests
         }
 
         /// <summary>
-        /// Clicks one of a dialog's menu items, by its text.
+        /// Clicks one of a dialog's menu items, by its text, without waiting for a message box
+        /// that it opens.
         /// </summary>
         public static void DialogMenu(System.Windows.Forms.Form dialog, string text)
         {
-            Run(() => dialog.Menu.MenuItems.Cast<MenuItem>().First(item => item.Text == text).PerformClick());
+            MenuItem menuItem = Run(() => dialog.Menu.MenuItems.Cast<MenuItem>().First(item => item.Text == text));
+            ui.BeginInvoke(new Action(() => menuItem.PerformClick()));
         }
 
         /// <summary>

@@ -21,11 +21,31 @@ namespace DalveRix.Tests
             {
                 Assert.Equal(new[] { "a.MP3", "b.wav", "d.Wav" }, app.Rows().OrderBy(t => t));
                 Assert.Equal(folder, app.Top.Text);
+                Assert.False(HintShown(app));
             }
             using (App app = new App(App.NewFolder()))
             {
                 Assert.Empty(app.Rows());
+                Assert.True(HintShown(app));
             }
+        }
+
+        /// <summary>
+        /// Whether the page shows text in the hint's colour below its header.
+        /// </summary>
+        private static bool HintShown(App app)
+        {
+            return App.Run(() =>
+            {
+                app.Form.Refresh();
+                Bitmap page = Common.Instance.PaintBitmap;
+                int hint = SystemColors.Highlight.ToArgb();
+                for (int y = 36; y < 90; y++)
+                    for (int x = 8; x < 200; x++)
+                        if (page.GetPixel(x, y).ToArgb() == hint)
+                            return true;
+                return false;
+            });
         }
 
         [Fact]
