@@ -222,6 +222,7 @@ namespace DalveRix {
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 268);
+            this.KeyPreview = true;
             this.Controls.Add(this.panelRec);
             this.Menu = this.mainMenu1;
             this.MinimizeBox = false;

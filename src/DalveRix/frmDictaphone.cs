@@ -505,8 +505,8 @@ namespace DalveRix {
         }
 
         private void MainForm_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e) {
-            // The Back key leaves the current page. All other keys go to the top dialog.
-            if (e.KeyCode == System.Windows.Forms.Keys.Back) {
+            // The Back key leaves the current page, if one lies under it. All other keys go to the top dialog.
+            if (e.KeyCode == System.Windows.Forms.Keys.Back && dialogStack.Count > 1) {
                 this.navigateBack();
             } else {
                 dialogStack.Last().KeyUp(e);

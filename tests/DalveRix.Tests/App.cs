@@ -179,12 +179,17 @@ namespace DalveRix.Tests
             Run(() => Raise(Get<Control>(button), "OnClick", EventArgs.Empty));
         }
 
+        /// <summary>
+        /// Presses a key as the window system does: WM_KEYDOWN and WM_KEYUP to the focused control.
+        /// </summary>
         public void Key(Keys key)
         {
             Run(() =>
             {
-                Raise(Form, "OnKeyDown", new KeyEventArgs(key));
-                Raise(Form, "OnKeyUp", new KeyEventArgs(key));
+                Control focused = Form.ActiveControl ?? Form;
+                MethodInfo wndProc = typeof(Control).GetMethod("WndProc", Any);
+                foreach (int msg in new[] { 0x100, 0x101 })
+                    wndProc.Invoke(focused, new object[] { Message.Create(focused.Handle, msg, (IntPtr)key, IntPtr.Zero) });
             });
         }
 

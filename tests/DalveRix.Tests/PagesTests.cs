@@ -78,6 +78,11 @@ namespace DalveRix.Tests
                 Assert.Equal(second, ((DetailDialog)app.Top).audioFile.Name);
                 app.Key(Keys.Back);
 
+                // Back on the list page leaves it on top, and the program goes on.
+                app.Key(Keys.Back);
+                Assert.IsType<AudioDialog>(app.Top);
+                Assert.False(App.Run(() => app.Form.IsDisposed));
+
                 app.Touch(new Point(100, 200), new Point(100, 180), new Point(100, 120), new Point(100, 60));
                 ScrollList list = App.Run(() => (ScrollList)typeof(AudioDialog).GetField("scrollList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(app.Top));
                 Assert.True(App.Run(() => list.ScrollTop) < 0);
