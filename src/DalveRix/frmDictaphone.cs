@@ -196,12 +196,18 @@ namespace DalveRix {
             if (String.IsNullOrEmpty(currentPlayFilePath)) {
                 return;
             }
-            if (currentPlayFilePath.ToLower().EndsWith(".wav")) {
-                progressBarPlayer.Maximum = new WaveHeaderReader(currentPlayFilePath).LengthInSeconds;
-            } else {
-                MP3HeaderReader mp3hdr = new MP3HeaderReader();
-                mp3hdr.ReadMP3Information(currentPlayFilePath);
-                progressBarPlayer.Maximum = mp3hdr.intLength;
+            try {
+                if (currentPlayFilePath.ToLower().EndsWith(".wav")) {
+                    progressBarPlayer.Maximum = new WaveHeaderReader(currentPlayFilePath).LengthInSeconds;
+                } else {
+                    MP3HeaderReader mp3hdr = new MP3HeaderReader();
+                    mp3hdr.ReadMP3Information(currentPlayFilePath);
+                    progressBarPlayer.Maximum = mp3hdr.intLength;
+                }
+            } catch (Exception ex) {
+                // A file whose header cannot be read is not played, and the error is shown.
+                MessageBox.Show(ex.Message, "ERROR");
+                return;
             }
             progressBarPlayer.Value = 0;
             progressBarPlayer.Visible = true;
@@ -217,6 +223,8 @@ namespace DalveRix {
             // have a key.
             RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"Software\DalveRix");
             currentAudioFilsPath = reg.GetValue("AudioFileSavePath", "\\").ToString();
+            // An empty path, as a reset leaves it, stands for the default root too.
+            if (currentAudioFilsPath.Length == 0) currentAudioFilsPath = "\\";
             // The full path of the device's root "\\" is this machine's root, whose files then list
             // as plain paths.
             currentAudioFilsPath = Path.GetFullPath(currentAudioFilsPath);
@@ -254,6 +262,7 @@ namespace DalveRix {
                     AppRunType = RunTypes.Full;
                 }
             }
+            reg.Close();
         }
         public void SaveRegistrySettings() {
             Application.DoEvents();
@@ -261,6 +270,7 @@ namespace DalveRix {
             reg.SetValue("AudioFileSavePath", currentAudioFilsPath, RegistryValueKind.String);
             reg.SetValue("AudioCount", currentAudioCount, RegistryValueKind.DWord);
             reg.SetValue("AudioCodec", currentAudioCodec, RegistryValueKind.String);
+            reg.Close();
         }
         public void ResetRegistrySettings() {
             // After a reset, the empty codec falls to the default MP3 branch on the next load.
@@ -268,6 +278,7 @@ namespace DalveRix {
             reg.SetValue("AudioFileSavePath", String.Empty, RegistryValueKind.String);
             reg.SetValue("AudioCount", 0, RegistryValueKind.DWord);
             reg.SetValue("AudioCodec", String.Empty, RegistryValueKind.String);
+            reg.Close();
         }
 
         void OnWIM_PCM_DATA(IntPtr data, Int32 size) { }
@@ -293,7 +304,8 @@ namespace DalveRix {
                     // marshalled.
                     int position = Convert.ToInt32(player.controls.currentPosition);
                     this.Invoke(new EventHandler(delegate {
-                        if (progressBarPlayer.Visible) {
+                        // Once Exit has ended the playback, player may be gone.
+                        if (bPlaying && progressBarPlayer.Visible) {
                             // Once the position reaches the bar's maximum, the bar is pinned at
                             // full and the time label is left as it is.
                             if (position < progressBarPlayer.Maximum) {
@@ -307,8 +319,9 @@ namespace DalveRix {
                     // Progress is polled twice a second until bPlaying is cleared.
                     Thread.Sleep(500);
                 }
-                // When playback ends, the player labels are reset on the UI thread.
-                this.Invoke(new EventHandler(PlayerStopped));
+                // When playback ends, the player labels are reset on the UI thread, unless the form
+                // has been closed.
+                if (!bExited) this.Invoke(new EventHandler(PlayerStopped));
             }
         }
         private void Thread_RecordingTimer() {
@@ -522,6 +535,8 @@ namespace DalveRix {
 
         private void menuItemExit_Click(object sender, EventArgs e) {
             bExited = true;
+            // Playback ends first, so the play worker stops touching player and the form.
+            bPlaying = false;
             // The COM player is released here and set to null, so nothing may touch player after
             // Exit. Only a COM object can be released.
             if (System.Runtime.InteropServices.Marshal.IsComObject(player)) {

@@ -107,10 +107,12 @@ namespace Sample {
                 if (HorizontalGesture > 0 && currentImage < 1) {
                     animationOffset = Rectangle.Width / 4;
                     animationLeft = Rectangle.Width;
+                    currentImage++;
                 }
                 else if (HorizontalGesture < 0 && currentImage > 0) {
                     animationOffset = -Rectangle.Width / 4;
                     animationLeft = -Rectangle.Width;
+                    currentImage--;
                 }
             }
         }

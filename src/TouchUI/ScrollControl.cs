@@ -40,6 +40,8 @@ namespace TouchUI {
 
         public override void MouseDown(Point p) {
             mouseIsDown = true;
+            // A press stops a coasting list, so a release without a drag step leaves it still.
+            velocity = 0;
             mouseDownPoint = p;
             previousPoint = mouseDownPoint;
         }

@@ -180,6 +180,15 @@ namespace DalveRix.Tests
         }
 
         /// <summary>
+        /// Clicks a button without waiting for a message box that it opens.
+        /// </summary>
+        public void ClickLater(string button)
+        {
+            Control control = Get<Control>(button);
+            ui.BeginInvoke(new Action(() => Raise(control, "OnClick", EventArgs.Empty)));
+        }
+
+        /// <summary>
         /// Presses a key as the window system does: WM_KEYDOWN and WM_KEYUP to the focused control.
         /// </summary>
         public void Key(Keys key)
@@ -209,6 +218,19 @@ namespace DalveRix.Tests
                 }
                 Point last = points.Last();
                 Raise(Form, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, last.X, last.Y, 0));
+            });
+        }
+
+        /// <summary>
+        /// Presses, moves and lets go before the next paint, so the list coasts on.
+        /// </summary>
+        public void Fling(Point from, Point to)
+        {
+            Run(() =>
+            {
+                Raise(Form, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                Raise(Form, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+                Raise(Form, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
             });
         }
 

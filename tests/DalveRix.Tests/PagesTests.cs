@@ -28,6 +28,22 @@ namespace DalveRix.Tests
                 Assert.Empty(app.Rows());
                 Assert.True(HintShown(app));
             }
+            // A long title is cut short of the row's chevron.
+            folder = App.NewFolder(new string('W', 200) + ".wav");
+            using (App app = new App(folder))
+            {
+                Assert.False(App.Run(() =>
+                {
+                    app.Form.Refresh();
+                    Bitmap page = Common.Instance.PaintBitmap;
+                    int width = Screen.PrimaryScreen.Bounds.Width;
+                    for (int y = 32; y < 46; y++)
+                        for (int x = width - 40; x < width - 14; x++)
+                            if (page.GetPixel(x, y).R < 128)
+                                return true;
+                    return false;
+                }));
+            }
         }
 
         /// <summary>
@@ -51,7 +67,7 @@ namespace DalveRix.Tests
         [Fact]
         public void TouchAndKeysMoveBetweenListAndDetailPages()
         {
-            string[] names = Enumerable.Range(10, 12).Select(i => "r" + i + ".wav").ToArray();
+            string[] names = Enumerable.Range(10, 40).Select(i => "r" + i + ".wav").ToArray();
             string folder = App.NewFolder(names);
             using (App app = new App(folder))
             {
@@ -87,6 +103,14 @@ namespace DalveRix.Tests
                 ScrollList list = App.Run(() => (ScrollList)typeof(AudioDialog).GetField("scrollList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(app.Top));
                 Assert.True(App.Run(() => list.ScrollTop) < 0);
                 Assert.IsType<AudioDialog>(app.Top);
+
+                // A fling coasts on over the paints, and a press with a drag stops it.
+                app.Fling(new Point(100, 150), new Point(100, 144));
+                Assert.True(App.Run(() => { int top = list.ScrollTop; app.Form.Refresh(); return list.ScrollTop < top; }));
+                app.Touch(new Point(100, 100), new Point(100, 110));
+                int stopped = App.Run(() => list.ScrollTop);
+                System.Threading.Thread.Sleep(300);
+                Assert.Equal(stopped, App.Run(() => { app.Form.Refresh(); return list.ScrollTop; }));
             }
         }
 

@@ -104,6 +104,17 @@ namespace DalveRix.Tests
                 Assert.False(App.Run(() => bar.Visible));
                 app.Click("btnStop");
             }
+            // A file whose header is cut short is not played, and the error is shown.
+            folder = App.NewFolder();
+            File.WriteAllBytes(Path.Combine(folder, "cut.wav"), new byte[16]);
+            using (App app = new App(folder))
+            {
+                ProgressBar bar = app.Get<ProgressBar>("progressBarPlayer");
+                app.Key(Keys.Down);
+                app.ClickLater("btnPlay");
+                Assert.Equal("ERROR", App.CloseMessageBox());
+                Assert.False(App.Run(() => bar.Visible));
+            }
         }
 
         [Fact]
@@ -145,6 +156,7 @@ namespace DalveRix.Tests
             Assert.Equal(1, App.Settings.GetValue("AudioCount"));
             Assert.Equal("WAV", App.Settings.GetValue("AudioCodec"));
 
+            frmDictaphone last;
             using (App app = new App(folder))
             {
                 Assert.Equal("WAV", app.Get<string>("currentAudioCodec"));
@@ -153,6 +165,7 @@ namespace DalveRix.Tests
                 app.Click("btnStop");
                 App.WaitFor(() => app.Top is DetailDialog);
                 Assert.Equal("Record002.wav", ((DetailDialog)app.Top).audioFile.Name);
+                last = app.Form;
                 app.Menu("menuItemCodecMP3");
                 // Closing the window saves too.
                 App.Run(() => app.Form.Close());
@@ -160,6 +173,14 @@ namespace DalveRix.Tests
             }
             Assert.Equal("MP3", App.Settings.GetValue("AudioCodec"));
             Assert.Equal(2, App.Settings.GetValue("AudioCount"));
+
+            // A reset leaves an empty folder, which stands for the root on the next start.
+            App.Run(() => last.ResetRegistrySettings());
+            using (App app = new App(folder))
+            {
+                Assert.Equal(Path.GetFullPath("\\"), app.Top.Text);
+                Assert.Equal("MP3", app.Get<string>("currentAudioCodec"));
+            }
         }
     }
 }

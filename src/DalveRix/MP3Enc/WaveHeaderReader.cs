@@ -13,24 +13,21 @@ namespace DalveRix.MP3Enc {
         public int BitsPerSample;
         public int DataLength;
         public WaveHeaderReader(string path) {
-            try {
-                using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read)) {
-                    BinaryReader reader = new BinaryReader(fileStream);
-                    length = (int)fileStream.Length - 8;
-                    fileStream.Position = 22;                               // Position to channels data 
-                    channels = reader.ReadInt16();
+            using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read)) {
+                BinaryReader reader = new BinaryReader(fileStream);
+                length = (int)fileStream.Length - 8;
+                fileStream.Position = 22;                               // Position to channels data 
+                channels = reader.ReadInt16();
 
-                    fileStream.Position = 24;                               // Position to samplerate data 
-                    samplerate = reader.ReadInt32();
+                fileStream.Position = 24;                               // Position to samplerate data 
+                samplerate = reader.ReadInt32();
 
-                    fileStream.Position = 34;                               // Position to BitsPerSample data 
-                    BitsPerSample = reader.ReadInt16();
-                    DataLength = (int)fileStream.Length - 44;
+                fileStream.Position = 34;                               // Position to BitsPerSample data 
+                BitsPerSample = reader.ReadInt16();
+                DataLength = (int)fileStream.Length - 44;
 
-                    reader.Close(); fileStream.Close();
-                }
+                reader.Close(); fileStream.Close();
             }
-            catch { }
         }
         public int LengthInSeconds {
             get {

@@ -74,10 +74,10 @@ namespace DalveRix.TouchUI
             Size titleSize;
             if (image != null)
                 g.DrawImage(image, Rectangle.Left + 2 * ScreenFactor, Rectangle.Top + 2 * ScreenFactor);
-            newText = Common.Instance.TruncateOneLine(g, title, Common.Instance.Font, this.Rectangle.Width - (24 - 70) * ScreenFactor);
+            newText = Common.Instance.TruncateOneLine(g, title, Common.Instance.Font, this.Rectangle.Width - (24 + 70) * ScreenFactor);
             titleSize = g.MeasureString(newText, Common.Instance.Font).ToSize();
             g.DrawString(newText, Common.Instance.Font, fontBrush, Rectangle.Left + 50 * ScreenFactor, Rectangle.Top + 8 * ScreenFactor);
-            newText = Common.Instance.TruncateOneLine(g, description, Common.Instance.SubFont, this.Rectangle.Width - 50 - 16 * ScreenFactor);
+            newText = Common.Instance.TruncateOneLine(g, description, Common.Instance.SubFont, this.Rectangle.Width - (50 + 16) * ScreenFactor);
             // The description's top is the measured title height plus 10*ScreenFactor, so a taller
             // font pushes it down.
             g.DrawString(newText, Common.Instance.SubFont, fontBrush, Rectangle.Left + 50 * ScreenFactor, Rectangle.Top + titleSize.Height + 10 * ScreenFactor);

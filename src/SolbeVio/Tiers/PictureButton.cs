@@ -70,11 +70,14 @@ namespace SolbeVio.Tiers
         //处理禁用状态的按钮
         protected override void OnEnabledChanged(EventArgs e)
         {
+            // The grayscale copy of an earlier disable is released before img is replaced.
+            if (img != this.backgroundImage && img != null) img.Dispose();
             if (!this.Enabled)
             {
                 // BackgroundImage must be set before the button is disabled, since the grayscale
                 // copy is built from it.
-                img = ConvertToGrayscale(new Bitmap(this.backgroundImage));
+                using (Bitmap source = new Bitmap(this.backgroundImage))
+                    img = ConvertToGrayscale(source);
             }
             else
             {
@@ -100,14 +103,15 @@ namespace SolbeVio.Tiers
         private Image img;
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
-            if (pressed)
+            // Nothing is drawn until BackgroundImage is set.
+            if (img != null && pressed)
             {
                 // When pressed, the image shrinks 8 px on each side. The source rectangle is taken
                 // from BackgroundImage, so img must have the same size, which the grayscale copy
                 // keeps.
                 e.Graphics.DrawImage(img, new Rectangle(8, 8, this.ClientRectangle.Width-16, this.ClientRectangle.Height-16), new Rectangle(0, 0, this.BackgroundImage.Width, this.BackgroundImage.Height), GraphicsUnit.Pixel);
             }
-            else
+            else if (img != null)
             {
                 e.Graphics.DrawImage(img, this.ClientRectangle, new Rectangle(0, 0, this.BackgroundImage.Width, this.BackgroundImage.Height), GraphicsUnit.Pixel);
             }
@@ -115,13 +119,15 @@ namespace SolbeVio.Tiers
             if (Text.Length > 0)
             {
                 SizeF s = e.Graphics.MeasureString(this.Text, this.Font);
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor),
-                (this.ClientSize.Width - s.Width) / 2, (this.ClientSize.Height - s.Height) / 2);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                    e.Graphics.DrawString(this.Text, this.Font, brush,
+                    (this.ClientSize.Width - s.Width) / 2, (this.ClientSize.Height - s.Height) / 2);
             }
             if (this.bDrawBorder)
             {
                 // Width-1 and Height-1 keep the right and bottom edges inside the client area.
-                e.Graphics.DrawRectangle(new Pen(Color.Black), 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
+                using (Pen pen = new Pen(Color.Black))
+                    e.Graphics.DrawRectangle(pen, 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
             }
             base.OnPaint(e);
         }
