@@ -224,7 +224,9 @@ namespace DalveRix {
             RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"Software\DalveRix");
             currentAudioFilsPath = reg.GetValue("AudioFileSavePath", "\\").ToString();
             // An empty path, as a reset leaves it, stands for the default root too.
-            if (currentAudioFilsPath.Length == 0) currentAudioFilsPath = "\\";
+            if (String.IsNullOrEmpty(currentAudioFilsPath)) {
+                currentAudioFilsPath = "\\";
+            }
             // The full path of the device's root "\\" is this machine's root, whose files then list
             // as plain paths.
             currentAudioFilsPath = Path.GetFullPath(currentAudioFilsPath);
@@ -321,7 +323,9 @@ namespace DalveRix {
                 }
                 // When playback ends, the player labels are reset on the UI thread, unless the form
                 // has been closed.
-                if (!bExited) this.Invoke(new EventHandler(PlayerStopped));
+                if (!bExited) {
+                    this.Invoke(new EventHandler(PlayerStopped));
+                }
             }
         }
         private void Thread_RecordingTimer() {

@@ -71,13 +71,18 @@ namespace SolbeVio.Tiers
         protected override void OnEnabledChanged(EventArgs e)
         {
             // The grayscale copy of an earlier disable is released before img is replaced.
-            if (img != this.backgroundImage && img != null) img.Dispose();
+            if (img != this.backgroundImage && img != null)
+            {
+                img.Dispose();
+            }
             if (!this.Enabled)
             {
                 // BackgroundImage must be set before the button is disabled, since the grayscale
                 // copy is built from it.
                 using (Bitmap source = new Bitmap(this.backgroundImage))
+                {
                     img = ConvertToGrayscale(source);
+                }
             }
             else
             {
@@ -120,14 +125,18 @@ namespace SolbeVio.Tiers
             {
                 SizeF s = e.Graphics.MeasureString(this.Text, this.Font);
                 using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                {
                     e.Graphics.DrawString(this.Text, this.Font, brush,
                     (this.ClientSize.Width - s.Width) / 2, (this.ClientSize.Height - s.Height) / 2);
+                }
             }
             if (this.bDrawBorder)
             {
                 // Width-1 and Height-1 keep the right and bottom edges inside the client area.
                 using (Pen pen = new Pen(Color.Black))
+                {
                     e.Graphics.DrawRectangle(pen, 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
+                }
             }
             base.OnPaint(e);
         }
