@@ -41,7 +41,7 @@ namespace DalveRix {
             this.btnVolMinus = new SolbeVio.Tiers.PictureButton();
             this.label6 = new System.Windows.Forms.Label();
             this.btnVolPlus = new SolbeVio.Tiers.PictureButton();
-            this.pictureBoxVolume = new System.Windows.Forms.Label();
+            this.labelVolume = new System.Windows.Forms.Label();
             this.label5 = new System.Windows.Forms.Label();
             this.btnStop = new SolbeVio.Tiers.PictureButton();
             this.label4 = new System.Windows.Forms.Label();
@@ -111,7 +111,7 @@ namespace DalveRix {
             this.panelVolume.Controls.Add(this.btnVolMinus);
             this.panelVolume.Controls.Add(this.label6);
             this.panelVolume.Controls.Add(this.btnVolPlus);
-            this.panelVolume.Controls.Add(this.pictureBoxVolume);
+            this.panelVolume.Controls.Add(this.labelVolume);
             this.panelVolume.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelVolume.Location = new System.Drawing.Point(169, 30);
             this.panelVolume.Name = "panelVolume";
@@ -134,11 +134,11 @@ namespace DalveRix {
             this.btnVolPlus.Size = new System.Drawing.Size(32, 32);
             this.btnVolPlus.TabIndex = 1;
             this.btnVolPlus.Click += new System.EventHandler(this.btnVolPlus_Click);
-            this.pictureBoxVolume.Dock = System.Windows.Forms.DockStyle.Top;
-            this.pictureBoxVolume.Location = new System.Drawing.Point(0, 0);
-            this.pictureBoxVolume.Name = "pictureBoxVolume";
-            this.pictureBoxVolume.Size = new System.Drawing.Size(71, 16);
-            this.pictureBoxVolume.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.labelVolume.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelVolume.Location = new System.Drawing.Point(0, 0);
+            this.labelVolume.Name = "labelVolume";
+            this.labelVolume.Size = new System.Drawing.Size(71, 16);
+            this.labelVolume.TextAlign = System.Drawing.ContentAlignment.TopRight;
             this.label5.Dock = System.Windows.Forms.DockStyle.Left;
             this.label5.Location = new System.Drawing.Point(164, 30);
             this.label5.Name = "label5";
@@ -294,7 +294,7 @@ namespace DalveRix {
         private SolbeVio.Tiers.PictureButton btnVolMinus;
         private Label label6;
         private SolbeVio.Tiers.PictureButton btnVolPlus;
-        private Label pictureBoxVolume;
+        private Label labelVolume;
         private SolbeVio.Tiers.PictureButton btnDelete;
 
         private Boolean bPlaying;

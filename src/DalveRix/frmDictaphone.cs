@@ -48,22 +48,22 @@ namespace DalveRix {
             // unchanged.
             switch (VolumeControl.Volume) {
                 case Volumes.OFF:
-                    pictureBoxVolume.Text = "vol: 0%";
+                    labelVolume.Text = "vol: 0%";
                     break;
                 case Volumes.LOW:
-                    pictureBoxVolume.Text = "vol: 20%";
+                    labelVolume.Text = "vol: 20%";
                     break;
                 case Volumes.NORMAL:
-                    pictureBoxVolume.Text = "vol: 40%";
+                    labelVolume.Text = "vol: 40%";
                     break;
                 case Volumes.MEDIUM:
-                    pictureBoxVolume.Text = "vol: 60%";
+                    labelVolume.Text = "vol: 60%";
                     break;
                 case Volumes.HIGH:
-                    pictureBoxVolume.Text = "vol: 80%";
+                    labelVolume.Text = "vol: 80%";
                     break;
                 case Volumes.VERY_HIGH:
-                    pictureBoxVolume.Text = "vol: 100%";
+                    labelVolume.Text = "vol: 100%";
                     break;
             }
         }
@@ -81,7 +81,7 @@ namespace DalveRix {
         /// This is the folder holding the running executable.
         /// </summary>
         private String currentPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-        private String currentAudioFilsPath = String.Empty;
+        private String currentAudioFilesPath = String.Empty;
         private String currentAudioCodec = String.Empty;
         private String currentPlayFilePath = String.Empty;
         IntPtr m_lgf = IntPtr.Zero;
@@ -168,7 +168,7 @@ namespace DalveRix {
             // the menu's codecs.
             Boolean wav = currentAudioCodec.ToUpper().StartsWith("WAV");
             currentAudioCount++;
-            FileMP3 = Path.Combine(currentAudioFilsPath, String.Format("Record{0:000}.{1}", currentAudioCount, wav ? "wav" : "mp3"));
+            FileMP3 = Path.Combine(currentAudioFilesPath, String.Format("Record{0:000}.{1}", currentAudioCount, wav ? "wav" : "mp3"));
             if (wav) {
                 DictCapture.dict_record_start_pcm(m_recorder, new StringBuilder(FileMP3),
                     currentAudioCodec == AudioCodec.WAV_MEDIUM.ToString() ? DictCapture.SamplesPerSecType.SAMPLES_11025 : DictCapture.SamplesPerSecType.SAMPLES_22050,
@@ -222,14 +222,14 @@ namespace DalveRix {
             // CreateSubKey opens the key or creates it if it is missing, so the reads below always
             // have a key.
             RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"Software\DalveRix");
-            currentAudioFilsPath = reg.GetValue("AudioFileSavePath", "\\").ToString();
+            currentAudioFilesPath = reg.GetValue("AudioFileSavePath", "\\").ToString();
             // An empty path, as a reset leaves it, stands for the default root too.
-            if (String.IsNullOrEmpty(currentAudioFilsPath)) {
-                currentAudioFilsPath = "\\";
+            if (String.IsNullOrEmpty(currentAudioFilesPath)) {
+                currentAudioFilesPath = "\\";
             }
             // The full path of the device's root "\\" is this machine's root, whose files then list
             // as plain paths.
-            currentAudioFilsPath = Path.GetFullPath(currentAudioFilsPath);
+            currentAudioFilesPath = Path.GetFullPath(currentAudioFilesPath);
             // This unboxing cast needs a DWORD value, which is the kind SaveRegistrySettings
             // writes.
             currentAudioCount = (Int32)reg.GetValue("AudioCount", 0);
@@ -251,8 +251,8 @@ namespace DalveRix {
                     break;
             }
             // The save folder is created up front so listing and recording find it.
-            if (!Directory.Exists(currentAudioFilsPath)) {
-                Directory.CreateDirectory(currentAudioFilsPath);
+            if (!Directory.Exists(currentAudioFilesPath)) {
+                Directory.CreateDirectory(currentAudioFilesPath);
             }
             
             // The registration code is checked together with the device owner name. Only a result
@@ -269,7 +269,7 @@ namespace DalveRix {
         public void SaveRegistrySettings() {
             Application.DoEvents();
             RegistryKey reg = Registry.LocalMachine.CreateSubKey(@"Software\DalveRix");
-            reg.SetValue("AudioFileSavePath", currentAudioFilsPath, RegistryValueKind.String);
+            reg.SetValue("AudioFileSavePath", currentAudioFilesPath, RegistryValueKind.String);
             reg.SetValue("AudioCount", currentAudioCount, RegistryValueKind.DWord);
             reg.SetValue("AudioCodec", currentAudioCodec, RegistryValueKind.String);
             reg.Close();
@@ -425,8 +425,8 @@ namespace DalveRix {
             // A codec chosen in the codec dialog takes the item's title as the codec and returns
             // to the previous page. Other dialogs move forward instead.
             if (dialogStack.Last() is CodecDialog) {
-                CodecDialog detailDialog = (CodecDialog)dialogStack.Last();
-                DialogListItem item = detailDialog.GetSelectedItem();
+                CodecDialog codecDialog = (CodecDialog)dialogStack.Last();
+                DialogListItem item = codecDialog.GetSelectedItem();
                 currentAudioCodec = item.Title;
                 navigateBack();
             } else {
@@ -493,9 +493,9 @@ namespace DalveRix {
             if (dialogStack.Last() is AudioDialog) {
                 menuItemAbout.Text = "About";
                 // Returning to the list reloads it, so deletes and renames show up.
-                if (!String.IsNullOrEmpty(currentAudioFilsPath)) {
-                    AudioDialog detailDialog = (AudioDialog)dialogStack.Last();
-                    detailDialog.GetAudioFiles(currentAudioFilsPath, true);
+                if (!String.IsNullOrEmpty(currentAudioFilesPath)) {
+                    AudioDialog audioDialog = (AudioDialog)dialogStack.Last();
+                    audioDialog.GetAudioFiles(currentAudioFilesPath, true);
                 }
             }
             if (this.dialogStack.Last() is DetailDialog && !frmDictaphone.bRecording) {
@@ -554,19 +554,19 @@ namespace DalveRix {
         private void menuItemAudioFiles_Click(object sender, EventArgs e) {
             using (frmDirectory fd = new frmDirectory()) {
                 if (fd.ShowDialog() == DialogResult.OK) {
-                    currentAudioFilsPath = fd.selectedPath;
+                    currentAudioFilesPath = fd.selectedPath;
                     if (dialogStack.Last() is AudioDialog) {
-                        AudioDialog detailDialog = (AudioDialog)dialogStack.Last();
-                        detailDialog.GetAudioFiles(currentAudioFilsPath, true);
+                        AudioDialog audioDialog = (AudioDialog)dialogStack.Last();
+                        audioDialog.GetAudioFiles(currentAudioFilesPath, true);
                     }
                 }
             }
         }
 
         private void menuItemAudioCodec_Click(object sender, EventArgs e) {
-            CodecDialog screen2Dialog = new CodecDialog(Common.Instance.ScreenFactor, new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height - panelRec.Height));
-            screen2Dialog.Selected += new EventHandler(dialogSelected);
-            this.dialogStack.Add(screen2Dialog);
+            CodecDialog codecDialog = new CodecDialog(Common.Instance.ScreenFactor, new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height - panelRec.Height));
+            codecDialog.Selected += new EventHandler(dialogSelected);
+            this.dialogStack.Add(codecDialog);
             navigateForward();
             menuItemAbout.Text = "Back";
         }
@@ -587,8 +587,8 @@ namespace DalveRix {
             // record of which mode it is in.
             if (menuItemAbout.Text.ToLower().Equals("back")) {
                 if (dialogStack.Last() is CodecDialog) {
-                    CodecDialog detailDialog = (CodecDialog)dialogStack.Last();
-                    DialogListItem item = detailDialog.GetSelectedItem();
+                    CodecDialog codecDialog = (CodecDialog)dialogStack.Last();
+                    DialogListItem item = codecDialog.GetSelectedItem();
                     navigateBack();
                 }
                 menuItemAbout.Text = "About";
@@ -616,23 +616,23 @@ namespace DalveRix {
             switch (VolumeControl.Volume) {
                 case Volumes.MEDIUM:
                     VolumeControl.Volume = Volumes.NORMAL;
-                    pictureBoxVolume.Text = "vol: 40%";
+                    labelVolume.Text = "vol: 40%";
                     break;
                 case Volumes.LOW:
                     VolumeControl.Volume = Volumes.OFF;
-                    pictureBoxVolume.Text = "vol: 0%";
+                    labelVolume.Text = "vol: 0%";
                     break;
                 case Volumes.HIGH:
                     VolumeControl.Volume = Volumes.MEDIUM;
-                    pictureBoxVolume.Text = "vol: 60%";
+                    labelVolume.Text = "vol: 60%";
                     break;
                 case Volumes.VERY_HIGH:
                     VolumeControl.Volume = Volumes.HIGH;
-                    pictureBoxVolume.Text = "vol: 80%";
+                    labelVolume.Text = "vol: 80%";
                     break;
                 case Volumes.NORMAL:
                     VolumeControl.Volume = Volumes.LOW;
-                    pictureBoxVolume.Text = "vol: 20%";
+                    labelVolume.Text = "vol: 20%";
                     break;
             }
         }
@@ -645,23 +645,23 @@ namespace DalveRix {
             switch (VolumeControl.Volume) {
                 case Volumes.OFF:
                     VolumeControl.Volume = Volumes.LOW;
-                    pictureBoxVolume.Text = "vol: 20%";
+                    labelVolume.Text = "vol: 20%";
                     break;
                 case Volumes.LOW:
                     VolumeControl.Volume = Volumes.NORMAL;
-                    pictureBoxVolume.Text = "vol: 40%";
+                    labelVolume.Text = "vol: 40%";
                     break;
                 case Volumes.NORMAL:
                     VolumeControl.Volume = Volumes.MEDIUM;
-                    pictureBoxVolume.Text = "vol: 60%";
+                    labelVolume.Text = "vol: 60%";
                     break;
                 case Volumes.MEDIUM:
                     VolumeControl.Volume = Volumes.HIGH;
-                    pictureBoxVolume.Text = "vol: 80%";
+                    labelVolume.Text = "vol: 80%";
                     break;
                 case Volumes.HIGH:
                     VolumeControl.Volume = Volumes.VERY_HIGH;
-                    pictureBoxVolume.Text = "vol: 100%";
+                    labelVolume.Text = "vol: 100%";
                     break;
             }
         }

@@ -51,7 +51,7 @@ namespace DalveRix.Tests
                 App.DialogMenu(dialog, "Cancel");
                 App.WaitFor(() => dialog.IsDisposed);
                 Assert.Equal(new[] { "other.wav" }, app.Rows());
-                Assert.Equal(other, app.Get<string>("currentAudioFilsPath"));
+                Assert.Equal(other, app.Get<string>("currentAudioFilesPath"));
             }
         }
 

@@ -122,7 +122,7 @@ namespace DalveRix.Tests
         {
             using (App app = new App(App.NewFolder()))
             {
-                Label label = app.Get<Label>("pictureBoxVolume");
+                Label label = app.Get<Label>("labelVolume");
                 for (int i = 0; i < 6; i++)
                     app.Click("btnVolPlus");
                 Assert.Equal(Volumes.VERY_HIGH, VolumeControl.Volume);
