@@ -65,22 +65,22 @@ namespace TouchUI {
         public override void KeyUp(KeyEventArgs e) {
             base.KeyUp(e);
 
-            bool refrest = false;
+            bool refresh = false;
             if (e.KeyCode == Keys.Up) {
                 // Up does nothing with no selection (-1). Down from -1 selects row 0.
                 if (SelectedLine > 0) {
                     SelectedLine--;
-                    refrest = true;
+                    refresh = true;
                 }
             }
             if (e.KeyCode == Keys.Down) {
                 if (SelectedLine < ListItems.Count - 1) {
                     SelectedLine++;
-                    refrest = true;
+                    refresh = true;
                 }
             }
 
-            if (refrest) {
+            if (refresh) {
                 // handle moving up through the list
                 int top = ListItemHeight * SelectedLine + ScrollTop;
                 if (top < 0)

@@ -73,16 +73,16 @@ namespace DalveRix.TouchUI
                         DialogListItem item;
                         // Shows the creation date plus the size in whole KB, rounded down by
                         // integer division. 1536 bytes gives "1KB"; under 1024 gives "0KB".
-                        string timerStr = string.Format("{0}   {1}KB",fInfo.CreationTime.ToString("yyyy-MM-dd"),(fInfo.Length / 1024));
-                        item = new DialogListItem(ScreenFactor, fInfo.Name, timerStr, Resources.Audio_mp3);
+                        string description = string.Format("{0}   {1}KB",fInfo.CreationTime.ToString("yyyy-MM-dd"),(fInfo.Length / 1024));
+                        item = new DialogListItem(ScreenFactor, fInfo.Name, description, Resources.Audio_mp3);
                         item.Tag = fInfo.FullName;
                         scrollList.ListItems.Add(item);
                     }
                     else if (fInfo.Extension.ToLower().Equals(".wav"))
                     {
                         DialogListItem item;
-                        string timerStr = string.Format("{0}   {1}KB", fInfo.CreationTime.ToString("yyyy-MM-dd"), (fInfo.Length / 1024));
-                        item = new DialogListItem(ScreenFactor, fInfo.Name, timerStr, Resources.Audio_wav);
+                        string description = string.Format("{0}   {1}KB", fInfo.CreationTime.ToString("yyyy-MM-dd"), (fInfo.Length / 1024));
+                        item = new DialogListItem(ScreenFactor, fInfo.Name, description, Resources.Audio_wav);
                         item.Tag = fInfo.FullName;
                         scrollList.ListItems.Add(item);
                     }

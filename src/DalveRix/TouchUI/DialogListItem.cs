@@ -27,12 +27,12 @@ namespace DalveRix.TouchUI
             tag = null;
         }
 
-        public DialogListItem(int screenFactor, string _title, string _description, Image _imageName)
+        public DialogListItem(int screenFactor, string _title, string _description, Image _image)
         {
             ScreenFactor = screenFactor;
             // The Image must be non-null and a Bitmap, or this throws. The clone lets LoadBitmap
             // work on a copy rather than on the shared resource.
-            image = Common.Instance.LoadBitmap((Bitmap)_imageName.Clone(), 40, 40);
+            image = Common.Instance.LoadBitmap((Bitmap)_image.Clone(), 40, 40);
             title = _title;
             description = _description;
         }
